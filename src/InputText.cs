@@ -195,12 +195,14 @@ public class InputText : MonoBehaviour
             case 2:
                 playerHealth.EnableHeritage(ref playerHealth.haveRunnerBuff);
                 runnerButton.gameObject.SetActive(true);
+                playerHealth.currentBuff = PlayerHealth.PlayerBuff.Runner;
 
                 break;
 
             case 3:
                 playerHealth.EnableHeritage(ref playerHealth.haveOutlawBuff);
                 outlawButton.gameObject.SetActive(true);
+                playerHealth.currentBuff = PlayerHealth.PlayerBuff.Outlaw;
 
                 weaponsDropdown.options.Add(new TMP_Dropdown.OptionData("Вспарыватель"));
                 weaponsDropdown.RefreshShownValue();
@@ -210,12 +212,14 @@ public class InputText : MonoBehaviour
             case 4:
                 playerHealth.EnableHeritage(ref playerHealth.haveAviatorBuff);
                 aviatorButton.gameObject.SetActive(true);
+                playerHealth.currentBuff = PlayerHealth.PlayerBuff.Aviator;
 
                 break;
 
             case 5:
                 playerHealth.EnableHeritage(ref playerHealth.haveVampireBuff);
                 vampireButton.gameObject.SetActive(true);
+                playerHealth.currentBuff = PlayerHealth.PlayerBuff.Vampire;
 
                 break;
 

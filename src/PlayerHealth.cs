@@ -141,25 +141,30 @@ public class PlayerHealth : MonoBehaviour
     public void EnableAthlete()
     {
         haveAthleteBuff = true;
+        currentBuff = PlayerBuff.Athlete;
     }
 
     public void EnableRunner()
     {
         haveRunnerBuff = true;
+        currentBuff = PlayerBuff.Runner;
     }
 
     public void EnableOutlaw()
     {
         haveOutlawBuff = true;
+        currentBuff = PlayerBuff.Outlaw;
     }
 
     public void EnableAviator()
     {
         haveAviatorBuff = true;
+        currentBuff = PlayerBuff.Aviator;
     }
 
     public void EnableVampire()
     {
         haveVampireBuff = true;
+        currentBuff = PlayerBuff.Vampire;
     }
 }
