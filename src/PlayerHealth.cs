@@ -116,6 +116,8 @@ public class PlayerHealth : MonoBehaviour
 
     private void Die()
     {
+        animator.Play("Die");
+        playerMovement.canMove = false;
     }
 
     private void Dodge()
