@@ -38,6 +38,7 @@ public class EnemyEye : MonoBehaviour
 
     public void TakeDamage(float damage) 
     {
+        health -= damage;
         animator.Play("hit");
         
     }

@@ -211,9 +211,7 @@ public class EnemySage : Enemy
     /// </summary>
     public void CreateEye()     // Метод для наложения глаза на бойца
     {
-        // The int Range excludes the upper bound, so the last contender can never be chosen; with
-        // exactly one contender the range is (0, 0) and returns 0.
-        int random = Random.Range(0, manager.contenders.Count - 1);     // Случайный выбор бойцов
+        int random = Random.Range(0, manager.contenders.Count);     // Случайный выбор бойцов
         GameObject enemyObject = manager.contenders[random];
 
 
