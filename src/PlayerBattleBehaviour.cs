@@ -79,7 +79,6 @@ public class PlayerBattleBehaviour : MonoBehaviour
         attackTarget.TakeDamage(damage);
         StartCoroutine(WaitAfterAttack());
         isCrit = false;
-        StartCoroutine(GiveTurn());
     }
 
 
