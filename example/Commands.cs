@@ -119,8 +119,8 @@ public static class Commands
         Toggle toggle => $" on {toggle.isOn}",
         Dropdown dropdown => $" option {dropdown.value} \"{dropdown.shownText}\" of [{string.Join(", ", dropdown.options.Select(d => d.text))}]",
         Image image => $" fill {image.fillAmount:0.###}",
-        Animator animator => $" animator {animator.state}",
-        Animation animation => $" animation {animation.state}",
+        Animator animator when animator.state != "" => $" animator {animator.state}",
+        Animation animation when animation.state != "" => $" animation {animation.state}",
         Outline outline => $" outline {(outline.enabled ? "on" : "off")}",
         AudioSource audio => $" audio {(audio.isPlaying ? "playing" : "stopped")} at {audio.volume}",
         _ => ""
@@ -133,6 +133,7 @@ public static class Commands
         Component c => c.gameObject.name,
         UnityEngine.Object o => o.name,
         string s => "\"" + s + "\"",
+        IDictionary items => "[" + string.Join(", ", items.Cast<DictionaryEntry>().Select(e => Format(e.Key) + ": " + Format(e.Value))) + "]",
         IEnumerable items => "[" + string.Join(", ", items.Cast<object>().Select(Format)) + "]",
         _ => Convert.ToString(value, CultureInfo.InvariantCulture)
     };
