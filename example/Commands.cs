@@ -133,7 +133,9 @@ public static class Commands
         Component c => c.gameObject.name,
         UnityEngine.Object o => o.name,
         string s => "\"" + s + "\"",
-        IDictionary items => "[" + string.Join(", ", items.Cast<DictionaryEntry>().Select(e => Format(e.Key) + ": " + Format(e.Value))) + "]",
+        Quaternion q => $"({q.x:F2}, {q.y:F2}, {q.z:F2}, {q.w:F2})",
+        LayerMask mask => "mask " + mask.value,
+        IDictionary items => "[" + string.Join(", ", items.Keys.Cast<object>().Select(key => Format(key) + ": " + Format(items[key]))) + "]",
         IEnumerable items => "[" + string.Join(", ", items.Cast<object>().Select(Format)) + "]",
         _ => Convert.ToString(value, CultureInfo.InvariantCulture)
     };

@@ -158,6 +158,7 @@ public class ExplorationTests
         Player.baseDodgeChance = 100;
         Run("press P");
         Assert.Equal(1000, Player.currentHealth);
+        Assert.Equal(1, bar.fillAmount);
         Assert.Equal("Dodge", Get<Animator>("Player").state);
 
         Player.baseDodgeChance = 0;
