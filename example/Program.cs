@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using UnityEngine;
 
-CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 Scenes.Register();
 Host.Start(0);

@@ -17,20 +17,17 @@ public static class Scenes
         Host.Register(2, ExplorationScene);
     }
 
-    static GameObject Make(string name, float x = 0, float z = 0, GameObject parent = null, string tag = "Untagged")
+    static GameObject Make(string name, float x = 0, float z = 0, GameObject parent = null, string tag = "Untagged", bool hidden = false)
     {
         var o = new GameObject(name) { tag = tag };
         o.transform.position = new Vector3(x, 0, z);
         o.transform.parent = parent?.transform;
+        o.SetActive(!hidden);
         return o;
     }
 
-    static T Make<T>(string name, GameObject parent = null, bool hidden = false) where T : Component, new()
-    {
-        var o = Make(name, parent: parent);
-        o.SetActive(!hidden);
-        return o.AddComponent<T>();
-    }
+    static T Make<T>(string name, GameObject parent = null, bool hidden = false) where T : Component, new() =>
+        Make(name, parent: parent, hidden: hidden).AddComponent<T>();
 
     // A private [SerializeField] field, set as the Inspector sets it.
     static void Wire(object script, string field, object value) =>
@@ -118,16 +115,12 @@ public static class Scenes
         manager.robot = robot;
 
         var legacy = Make("LegacyInterface", tag: "LegacyInterface").AddComponent<InputText>();
-        legacy.heritagePanel = Make("HeritagePanel");
-        legacy.heritagePanel.SetActive(false);
+        legacy.heritagePanel = Make("HeritagePanel", hidden: true);
         legacy.inputField = Make<TMP_InputField>("InputField");
         legacy.hand = Make("Hand", parent: player).transform;
-        legacy.dagger = Make("Dagger", parent: legacy.hand.gameObject);
-        legacy.dagger.SetActive(false);
-        legacy.knife = Make("Knife", parent: legacy.hand.gameObject);
-        legacy.knife.SetActive(false);
-        legacy.book = Make("Book");
-        legacy.book.SetActive(false);
+        legacy.dagger = Make("Dagger", parent: legacy.hand.gameObject, hidden: true);
+        legacy.knife = Make("Knife", parent: legacy.hand.gameObject, hidden: true);
+        legacy.book = Make("Book", hidden: true);
         legacy.bookText = Make<TextMeshProUGUI>("BookText", legacy.book);
         legacy.athleteButton = Make<Button>("AthleteButton", hidden: true);
         legacy.runnerButton = Make<Button>("RunnerButton", hidden: true);
@@ -162,10 +155,9 @@ public static class Scenes
         Animate(lizard, "Attack1", "DealDamage", "Attack2", "DealDamage", "Unstun", "GetUnstunned", "die", "Die");
         lizard.AddComponent<EnemyLizard>().attackText = attackText;
 
-        var eye = Make("Eye");
+        var eye = Make("Eye", hidden: true);
         Animate(eye, "die", "DestroyEnemy");
         eye.AddComponent<EnemyEye>();
-        eye.SetActive(false);
 
         var sage = Enemy("Sage", 1.5f);
         Animate(sage, "attack2", "DealDamage", "Spawn", "CreateEye", "Unstun", "GetUnstunned", "die", "Die");
