@@ -103,6 +103,7 @@ public class PlayerBattleBehaviour : MonoBehaviour
     public void ApplyHeal()
     {
         playerHealth.HealPlayer(500);
+        playersTurn = false;
         OnTurn?.Invoke();
     }
 

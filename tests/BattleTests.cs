@@ -90,6 +90,9 @@ public class BattleTests
         Run("click ItemButton");
         Assert.Equal(1500, Player.currentHealth);
         Assert.Equal(2, Manager.attackIndex);
+        Assert.False(Get<PlayerBattleBehaviour>("Player").playersTurn);
+        Run("press Return", "wait 0.1");
+        Assert.Equal(1000, Get<Enemy>("Impaler").health);
         Run("click AttackButton");
         Assert.Equal(BattleManager.PlayerBattleStates.Attack, Private(Manager, "currentBattleState"));
     }
