@@ -135,8 +135,6 @@ public class EnemyImpaler : Enemy
         if (isFrozen == true)
         {
             freezeCounter += 1;
-            // FreezeCoroutine ends the turn after 2 s, and GiveTurn below ends it again after 5 s,
-            // so a frozen turn raises OnTurn twice.
             StartCoroutine(FreezeCoroutine());
 
             if (freezeCounter == freezeGap)
@@ -204,8 +202,6 @@ public class EnemyImpaler : Enemy
         attackText.text = "Медленная разморозка";       // Атака типа пропуска хода
         yield return new WaitForSeconds(2);
         attackText.text = "";
-        // Passes the turn itself after the 2 s message.
-        ChangeTurn();                                   // Сразу заканчиваем его ход
     }
 
     public void UnFreeze()      // Враг отходит от заморозки

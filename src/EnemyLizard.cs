@@ -154,7 +154,6 @@ public class EnemyLizard : Enemy
         }
 
         // Each frozen turn increments freezeCounter; the enemy thaws when it reaches freezeGap.
-        // FreezeCoroutine ends the turn early, and GiveTurn ends it again.
         if (isFrozen == true)
         {
             freezeCounter += 1;         // Увеличивает счетчик заморозки на + 1 за каждый ход противника
@@ -221,7 +220,6 @@ public class EnemyLizard : Enemy
         attackText.text = "Медленная разморозка";   // Атака типа пропуска хода
         yield return new WaitForSeconds(2);
         attackText.text = "";
-        ChangeTurn();                               // Сразу заканчиваем его ход
     }
 
     public void UnFreeze()          // Враг отходит от заморозки

@@ -191,7 +191,6 @@ public class EnemySage : Enemy
         attackText.text = "Медленная разморозка";   // Атака типа пропуска хода
         yield return new WaitForSeconds(2);
         attackText.text = "";
-        ChangeTurn();                               // Сразу заканчиваем его ход
     }
 
     public void UnFreeze()              // Враг отходит от заморозки

@@ -134,6 +134,19 @@ public class EnemyTests
     }
 
     [Fact]
+    public void FrozenEnemiesHandTheirTurnOnOnce()
+    {
+        Battle("Impaler", "Lizard", "Sage");
+        foreach (var contender in Manager.contenders)
+        {
+            contender.GetComponent<Enemy>().GetFrozen();
+        }
+        Run("click ItemButton", "wait 20.5");
+        Assert.Equal(0, Manager.attackIndex);
+        Assert.True(Get<Robot>("Robot").robotsTurn);
+    }
+
+    [Fact]
     public void PoisonCostsAHundredATurnAndTheGhoulAHundredAFrame()
     {
         var impaler = Impaler();
