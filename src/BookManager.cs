@@ -26,10 +26,7 @@ public class BookManager : MonoBehaviour
     {
         float distanceToPlayer = Vector3.Distance(transform.position, player.transform.position);
 
-        if(distanceToPlayer <= 3f)
-        {
-            canPickBook = true;
-        }
+        canPickBook = distanceToPlayer <= 3f;
 
         if(canPickBook == true)
         {

@@ -140,14 +140,20 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void BookOutOfRangeDoesNotOpen()
+    public void BookOpensOnlyWithinReachNotOncePassed()
     {
-        Host.Start(2);
+        Start(2);
         Find("Player").transform.position = new Vector3(-5, 0, 0);
         Run("press E");
         Assert.False(Find("Book").activeSelf);
         Assert.NotNull(Find("BookКрисОнгер"));
         Assert.NotNull(Find("BookГерманНовак"));
+
+        Find("Player").transform.position = Find("BookМаксимГальперов").transform.position;
+        Run("wait 0.1", "press E");
+        Assert.True(Find("AviatorButton").activeSelf);
+        Assert.False(Find("AthleteButton").activeSelf);
+        Assert.NotNull(Find("BookКрисОнгер"));
     }
 
     [Fact]
