@@ -184,10 +184,10 @@ public class EnemyImpaler : Enemy
     public void DealDamage()        // Обычный метод, который можно вызвать из анимацтора через ивент
     {
         PlayerHealth playerHealth = player.GetComponent<PlayerHealth>();
-        // This multiplies the stored damage field, so growth compounds: from 100, hits at counters
-        // 1, 2, 3, 3 deal 100, 200, 600, 1800.
-        damage *= strengthCounter;      // Обновление урона атаки врага через значение счетчика силы
-        playerHealth.TakeDamage(damage);    // В PlayerHealth вызываем урон
+        // The base damage is scaled by the counter and not stored back, so the hits grow with the
+        // counter and stay once it stays at 3.
+        float hit = damage * strengthCounter;      // Обновление урона атаки врага через значение счетчика силы
+        playerHealth.TakeDamage(hit);    // В PlayerHealth вызываем урон
     }
 
     public override void GetFrozen()    // Триггер для изменения состяния замороженности

@@ -94,7 +94,7 @@ public class EnemyTests
     {
         var impaler = Impaler();
         var animator = Get<Animator>("Impaler");
-        foreach (var (trigger, hit) in new[] { ("Attack1", 200f), ("Attack2", 600f), ("Attack3", 1800f), ("Attack3", 5400f) })
+        foreach (var (trigger, hit) in new[] { ("Attack1", 200f), ("Attack2", 300f), ("Attack3", 300f), ("Attack3", 300f) })
         {
             var before = Player.currentHealth;
             impaler.Attack();
@@ -130,7 +130,7 @@ public class EnemyTests
         Frames(2);
         Assert.False(impaler.isFrozen);
         Assert.Equal(1, Get<Animator>("Impaler").speed);
-        Assert.Equal(100000 - 300 - 900, Player.currentHealth);
+        Assert.Equal(100000 - 300 - 300, Player.currentHealth);
     }
 
     [Fact]
