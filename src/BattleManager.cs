@@ -278,6 +278,7 @@ public class BattleManager : MonoBehaviour
         Debug.Log("Битва завершена!");
         player.transform.position = playerSavePosition;
         mCamera.transform.rotation = cameraSaveRotation;
+        currentBattleState = PlayerBattleStates.None;
     }
 
     /// <summary>

@@ -230,5 +230,6 @@ public class EnemyTests
         Assert.Equal(-8, Find("Main Camera").transform.position.z);
         Assert.Equal(Manager.playerSavePosition.z, Find("Player").transform.position.z);
         Assert.True(Get<PlayerMovement>("Player").canMove);
+        Assert.False(Find("BattlePanel").activeSelf);
     }
 }
