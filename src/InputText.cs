@@ -114,8 +114,8 @@ public class InputText : MonoBehaviour
     }
     void Start()
     {
-        // onValueChanged fires only when the selection changes, so the first option added is not
-        // equipped until the player picks another and comes back.
+        // onValueChanged fires only when the selection changes, so ApplyBuff equips the shown
+        // weapon itself when it lists one.
         weaponsDropdown.onValueChanged.AddListener(SelectWeapon);
     }
 
@@ -189,6 +189,7 @@ public class InputText : MonoBehaviour
                 // A new entry goes in on every match, with no check for an existing one.
                 weaponsDropdown.options.Add(new TMP_Dropdown.OptionData("Горлорез"));    // В дропдауне добавляется вариант использования оружия
                 weaponsDropdown.RefreshShownValue();                                    // Обновление отображения в дропдауне
+                SelectWeapon(weaponsDropdown.value);
 
                 break;
 
@@ -206,6 +207,7 @@ public class InputText : MonoBehaviour
 
                 weaponsDropdown.options.Add(new TMP_Dropdown.OptionData("Вспарыватель"));
                 weaponsDropdown.RefreshShownValue();
+                SelectWeapon(weaponsDropdown.value);
 
                 break;
 

@@ -63,6 +63,7 @@ public class ExplorationTests
         Assert.Equal(1400, Player.maxHealth);
         Assert.True(Find("AthleteButton").activeSelf);
         Assert.Equal("Горлорез", weapons[0].text);
+        Assert.True(Find("Dagger").activeSelf);
         Type("ГерманНовак");
         Assert.Equal(10, Get<PlayerMovement>("Player").walkSpeed);
         Assert.True(Find("RunnerButton").activeSelf);
