@@ -186,8 +186,11 @@ public class InputText : MonoBehaviour
                 athleteButton.gameObject.SetActive(true);                               // Отображения атлетики становится активным
                 playerHealth.currentBuff = PlayerHealth.PlayerBuff.Athlete;             // Текущий тип баффа в PlayerHealth становится Athlete
 
-                // A new entry goes in on every match, with no check for an existing one.
-                weaponsDropdown.options.Add(new TMP_Dropdown.OptionData("Горлорез"));    // В дропдауне добавляется вариант использования оружия
+                // The weapon is listed only once, however often its name is typed.
+                if (!weaponsDropdown.options.Exists(option => option.text == "Горлорез"))
+                {
+                    weaponsDropdown.options.Add(new TMP_Dropdown.OptionData("Горлорез"));    // В дропдауне добавляется вариант использования оружия
+                }
                 weaponsDropdown.RefreshShownValue();                                    // Обновление отображения в дропдауне
                 SelectWeapon(weaponsDropdown.value);
 
@@ -205,7 +208,10 @@ public class InputText : MonoBehaviour
                 outlawButton.gameObject.SetActive(true);
                 playerHealth.currentBuff = PlayerHealth.PlayerBuff.Outlaw;
 
-                weaponsDropdown.options.Add(new TMP_Dropdown.OptionData("Вспарыватель"));
+                if (!weaponsDropdown.options.Exists(option => option.text == "Вспарыватель"))
+                {
+                    weaponsDropdown.options.Add(new TMP_Dropdown.OptionData("Вспарыватель"));
+                }
                 weaponsDropdown.RefreshShownValue();
                 SelectWeapon(weaponsDropdown.value);
 
