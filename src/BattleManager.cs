@@ -184,7 +184,7 @@ public class BattleManager : MonoBehaviour
                 playerMovement.rotation = Quaternion.LookRotation(direction);
 
                 // Slerp clamps t to 1, so below 100 fps this turns fully in one frame.
-                player.transform.rotation = Quaternion.Slerp(transform.rotation, playerMovement.rotation, 100 * Time.deltaTime);
+                player.transform.rotation = Quaternion.Slerp(player.transform.rotation, playerMovement.rotation, 100 * Time.deltaTime);
             }
             if(contenders.Count == 0)
             {
