@@ -100,7 +100,7 @@ public class EnemyImpaler : Enemy
             health -= 100;
         }
 
-        if (isStunned == false)     // Если враг в полном пользовании своих сил, то он играет атаку по счетчику силы:
+        if (isStunned == false && isFrozen == false)     // Если враг в полном пользовании своих сил, то он играет атаку по счетчику силы:
         {
             // Case 3 does not increment, so the counter stays at 3 and every later turn repeats
             // the strongest attack.

@@ -121,7 +121,7 @@ public class EnemyLizard : Enemy
             health -= 100;
         }
 
-        if (isStunned == false && isDead == false)      // Если враг в полном пользовании своих сил, то он играет случайную атаку:
+        if (isStunned == false && isDead == false && isFrozen == false)      // Если враг в полном пользовании своих сил, то он играет случайную атаку:
         {
             // Range(1, 101) returns 1..100 for ints, so values 1..20 give the strong attack, about
             // a 20% chance.
@@ -140,7 +140,7 @@ public class EnemyLizard : Enemy
             }
 
             // The eye attacks in the same turn as its host, and only when the host is neither
-            // stunned nor dead.
+            // frozen, stunned nor dead.
             if (isEyed == true)
             {
                 respectiveEye.GetComponent<EnemyEye>().Attack();    // Если на него наложен глаз, то он инициирует атаку глаза

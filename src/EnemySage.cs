@@ -106,7 +106,7 @@ public class EnemySage : Enemy
             health -= 100;
         }
 
-        if (isStunned == false)
+        if (isStunned == false && isFrozen == false)
         {
             // The limit is checked here, but eyeCounter only rises when CreateEye actually runs.
             if (eyeCounter < 2)                 // Если глаза накладывались меньше 2-х раз, то Мудрец накладывает глаз на случайного бойца

@@ -117,20 +117,27 @@ public class EnemyTests
     }
 
     [Fact]
-    public void FrozenEnemyHoldsItsHitsAndThawsOnFreezeGapTurn()
+    public void FrozenEnemiesSkipTheirAttacksAndThawOnFreezeGapTurn()
     {
-        var impaler = Impaler();
-        impaler.freezeGap = 2;
-        impaler.GetFrozen();
-        impaler.Attack();
-        Frames(2);
-        Assert.True(impaler.isFrozen);
-        Assert.Equal(100000, Player.currentHealth);
-        impaler.Attack();
-        Frames(2);
-        Assert.False(impaler.isFrozen);
+        Battle("Impaler", "Lizard", "Sage");
+        var enemies = Manager.contenders.Select(c => c.GetComponent<Enemy>()).ToArray();
+        foreach (var enemy in enemies)
+        {
+            enemy.freezeGap = 2;
+            enemy.GetFrozen();
+        }
+        foreach (var frozen in new[] { true, false })
+        {
+            foreach (var enemy in enemies)
+            {
+                enemy.Attack();
+            }
+            Frames(2);
+            Assert.All(enemies, enemy => Assert.Equal(frozen, enemy.isFrozen));
+        }
         Assert.Equal(1, Get<Animator>("Impaler").speed);
-        Assert.Equal(100000 - 300 - 300, Player.currentHealth);
+        Assert.Equal(1000, Player.currentHealth);
+        Assert.Equal(0, Get<EnemySage>("Sage").eyeCounter);
     }
 
     [Fact]
