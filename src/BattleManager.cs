@@ -195,7 +195,7 @@ public class BattleManager : MonoBehaviour
 
     void StartBattle()
     {
-        int _contendersCount = contenders.Count;
+        int contendersCount = contenders.Count;
         currentTurn = TurnStates.PlayerTurn;
         playerAnimator.Play("CombatIdle");
 
@@ -211,30 +211,30 @@ public class BattleManager : MonoBehaviour
 
         // With an odd count the row is centred 5 units ahead, spaced 3 apart. For 3 contenders the
         // side offsets are +3, 0 and -3.
-        if (_contendersCount % 2 != 0)
+        if (contendersCount % 2 != 0)
         {
-            offsetPosition = player.transform.position + player.transform.forward * 5f + player.transform.right * (((_contendersCount - 1) / 2) * 3);
+            offsetPosition = player.transform.position + player.transform.forward * 5f + player.transform.right * (((contendersCount - 1) / 2) * 3);
 
-            for (; i < _contendersCount; i++)
+            for (; i < contendersCount; i++)
             {
                 positions.Add(offsetPosition);
                 offsetPosition = offsetPosition - player.transform.right * 3;
             }
         }
-        else if (_contendersCount % 2 == 0)
+        else if (contendersCount % 2 == 0)
         {
             // With an even count, integer division plus 1.5 keeps the row symmetric. For 4
             // contenders the offsets are 4.5, 1.5, -1.5 and -4.5. For 2 they are 1.5 and -1.5.
-            offsetPosition = player.transform.position + player.transform.forward * 5f + player.transform.right * (1.5f + ((_contendersCount - 1) / 2) * 3);
+            offsetPosition = player.transform.position + player.transform.forward * 5f + player.transform.right * (1.5f + ((contendersCount - 1) / 2) * 3);
 
-            for (; i < _contendersCount; i++)
+            for (; i < contendersCount; i++)
             {
                 positions.Add(offsetPosition);
                 offsetPosition = offsetPosition - player.transform.right * 3;
             }
         }
         i = 0;
-        for (; i < _contendersCount; i++)
+        for (; i < contendersCount; i++)
         {
             contenders[i].transform.position = positions[i];
         }
