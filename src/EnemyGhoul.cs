@@ -14,12 +14,12 @@ public class EnemyGhoul : Enemy
 
     BattleManager manager;
 
-    private Animation animationC;
+    private Animation animationComponent;
     private void Awake()
     {
         player = GameObject.FindGameObjectWithTag("Player");
         manager = GameObject.FindGameObjectWithTag("BattleManager").GetComponent<BattleManager>();
-        animationC = GetComponent<Animation>();
+        animationComponent = GetComponent<Animation>();
 
         // Set in Awake, so it overrides any value from the inspector.
         health = 300f;
@@ -67,14 +67,14 @@ public class EnemyGhoul : Enemy
 
     public override void InitiateBattle()
     {
-        animationC.Play("Idle");
+        animationComponent.Play("Idle");
 
     }
 
     public override void TakeDamage(float damage)
     {
         health -= damage;
-        animationC.Play("TakeDamage");
+        animationComponent.Play("TakeDamage");
         StartCoroutine(ReturnToIdle());
     }
 
@@ -95,7 +95,7 @@ public class EnemyGhoul : Enemy
     {
         // The hit animation plays for 0.1 seconds before Idle.
         yield return new WaitForSeconds(0.1f);
-        animationC.Play("Idle");
+        animationComponent.Play("Idle");
     }
 
     public override void Attack()
