@@ -14,8 +14,6 @@ public class DropdownSample : MonoBehaviour
     public void OnButtonClick()
     {
         // A negative value counts as no selection. Only the placeholder dropdown is checked.
-        string Status = (dropdownWithPlaceholder.value >= 0) ? "Selected values:\n" + dropdownWithoutPlaceholder.value + " - " + dropdownWithPlaceholder.value : "Error: Please make a selection";
-
-        text.text = Status;
+        text.text = (dropdownWithPlaceholder.value >= 0) ? "Selected values:\n" + dropdownWithoutPlaceholder.value + " - " + dropdownWithPlaceholder.value : "Error: Please make a selection";
     }
 }
