@@ -40,7 +40,7 @@ public class PlayerMovement : MonoBehaviour
             rotation = Quaternion.LookRotation(moveDir);
             // Turns only part of the way each frame, scaled by rotationSpeed.
             transform.rotation = Quaternion.Slerp(transform.rotation, rotation, rotationSpeed * Time.deltaTime);
-            characterController.Move((moveDir) * walkSpeed * Time.deltaTime);
+            characterController.Move(moveDir * walkSpeed * Time.deltaTime);
         }
     }
 }
