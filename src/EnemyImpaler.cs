@@ -14,7 +14,7 @@ public class EnemyImpaler : Enemy
     Vector3 direction;                              // Направление движения врага
     BattleManager manager;                          // Ссылка на менеджер сражений
     [SerializeField] int attackChance;              // Шанс атаки врага (позволит сделать ему более сильные или слабые атаки)
-    Animator animator;                              // Аниматор of врага
+    Animator animator;                              // Аниматор врага
     public TMP_Text attackText;                     // Игровой текст, в котором проявляется имя атаки врага в рамках сражения
     bool isStunned;                                 // Состояние замешательства у врага
 
