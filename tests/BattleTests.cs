@@ -9,7 +9,7 @@ public class BattleTests
     static float[] RowX() => Manager.contenders.Select(c => c.transform.position.x).OrderBy(x => x).ToArray();
 
     [Fact]
-    public void Job15_BattleStart()
+    public void BattleStart()
     {
         Start(2);
         Run("axis 0 1", "wait 1.5");
@@ -38,7 +38,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job16_Targeting()
+    public void Targeting()
     {
         Battle("Impaler", "Lizard");
         Run("press W", "wait 0.1");
@@ -59,7 +59,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job17_PlayerAttackPassesTheTurnOnce()
+    public void PlayerAttackPassesTheTurnOnce()
     {
         Battle("Impaler");
         Player.critChance = 0;
@@ -84,7 +84,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job18_BattlePanel()
+    public void BattlePanel()
     {
         Battle("Impaler");
         Run("click ItemButton");

@@ -29,7 +29,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Job19_RobotPunchesAndStuns()
+    public void RobotPunchesAndStuns()
     {
         Battle("Impaler");
         Player.critChance = 0;
@@ -69,7 +69,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Job20_EnemiesTakeTheirTurnsInOrder()
+    public void EnemiesTakeTheirTurnsInOrder()
     {
         Battle("Impaler", "Lizard", "Ghoul", "Sage");
         var log = new StringWriter();
@@ -221,7 +221,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Job21_DeadEnemiesLeaveAndTheLastEndsTheBattle()
+    public void DeadEnemiesLeaveAndTheLastEndsTheBattle()
     {
         Battle("Ghoul", "Impaler");
         Get<Enemy>("Impaler").health = 0;

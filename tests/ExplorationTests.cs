@@ -6,7 +6,7 @@ using static Game;
 public class ExplorationTests
 {
     [Fact]
-    public void Job7_Walking()
+    public void Walking()
     {
         Start(2);
         var player = Find("Player").transform;
@@ -20,7 +20,7 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void Job8_Pushing()
+    public void Pushing()
     {
         Start(2);
         Run("axis 0 -1", "wait 1.5");
@@ -43,7 +43,7 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void Job9_HeritagePanel()
+    public void HeritagePanel()
     {
         Start(2);
         Run("press Tab");
@@ -54,7 +54,7 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void Job10_TypedNames()
+    public void TypedNames()
     {
         Start(2);
         var weapons = Get<TMP_Dropdown>("WeaponsDropdown").options;
@@ -99,7 +99,7 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void Job11_HeritageAndSpellButtons()
+    public void HeritageAndSpellButtons()
     {
         Start(2);
         Type("ГерманНовак");
@@ -114,7 +114,7 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void Job12_Weapons()
+    public void Weapons()
     {
         Start(2);
         Type("КрисОнгер");
@@ -128,7 +128,7 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void Job13_Books()
+    public void Books()
     {
         Start(2);
         Run("press E");
@@ -158,7 +158,7 @@ public class ExplorationTests
     }
 
     [Fact]
-    public void Job14_PlayerHealth()
+    public void PlayerHealthTakesHitsAndHeals()
     {
         Start(2);
         var bar = Get<UnityEngine.UI.Image>("HealthBar");

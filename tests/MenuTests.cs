@@ -9,7 +9,7 @@ using static Game;
 public class MenuTests
 {
     [Fact]
-    public void Job1_MainMenuButtons()
+    public void MainMenuButtons()
     {
         Start(0);
         File.Delete("PlayerPrefs.txt");
@@ -29,7 +29,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job2_Settings()
+    public void Settings()
     {
         Start(0);
         var dropdown = Get<TMP_Dropdown>("ResolutionDropdown");
@@ -44,7 +44,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job3_Intro()
+    public void IntroEnterLoadsTheExploration()
     {
         Start(0);
         Run("press Return");
@@ -55,7 +55,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job4_Music()
+    public void Music()
     {
         Start(0);
         var audio = Get<AudioSource>("MusicManager");
@@ -84,7 +84,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job5_Skybox()
+    public void Skybox()
     {
         Start(0);
         Run("set SkyboxDropdown 1");
@@ -92,7 +92,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job6_DropdownSample()
+    public void DropdownSampleShowsTheSelection()
     {
         Start(0);
         Run("click SampleButton");
